@@ -1,0 +1,19 @@
+using BzKovSoft.RagdollTemplate.Scripts.Charachter;
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour: Start and Update do nothing.
+/// </summary>
+public class NewRag : MonoBehaviour {
+
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}
