@@ -115,5 +115,6 @@ public class PhysicsCharacter : MonoBehaviour {
 		// Wrapping first makes 350 read as -10, which passes the clamp. Unwrapped, it would clamp
 		// to 60.
 		y = Mathf.Clamp(y, -60, 60);
+		transform.rotation = Quaternion.Euler(y, x, 0);
 	}
 }
