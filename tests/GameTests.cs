@@ -219,7 +219,7 @@ public class GameTests {
 	public void TheWalkerWalksJumpsLandsAndTurnsWithTheMouse() {
 		Start();
 		Play("axis Vertical 1", "run 2");
-		Assert.Equal(new Vector3(0, 8, 0), new Vector3(0, Of<Rigidbody>("Walker").velocity.z, 0));
+		Assert.Equal(8f, Of<Rigidbody>("Walker").velocity.z);
 		Play("press Jump", "run 1", "axis Vertical 0", "axis Horizontal 1", "run 1");
 		Assert.False(Of<PhysicsCharacter>("Walker").grounded);
 		Assert.Equal(0.08f, Of<Rigidbody>("Walker").velocity.x, 3);
