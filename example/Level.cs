@@ -99,19 +99,15 @@ public static class Level {
 	static void BuildCar() {
 		Car car = Vehicle("Car", 0, 0.5f, 6, new Vector3(6, 3, 8), new Vector3(2, 1, 3), typeof(CarUserControl));
 		Wheelcar wheels = car.gameObject.AddComponent<Wheelcar>();
-		Transform Wheel(string corner, float x, float z) {
-			Make("WheelCollider" + corner, x, 0.5f, z, car.gameObject, typeof(WheelCollider)).GetComponent<WheelCollider>().size = new Vector3(0.2f, 1, 1);
-			return Make("Wheel" + corner, x, 0.5f, z, car.gameObject).transform;
+		(Transform, WheelCollider) Wheel(string corner, float x, float z) {
+			WheelCollider collider = Make("WheelCollider" + corner, x, 0.5f, z, car.gameObject, typeof(WheelCollider)).GetComponent<WheelCollider>();
+			collider.size = new Vector3(0.2f, 1, 1);
+			return (Make("Wheel" + corner, x, 0.5f, z, car.gameObject).transform, collider);
 		}
-		wheels.flWheel = Wheel("FL", -1.1f, 7);
-		wheels.frWheel = Wheel("FR", 1.1f, 7);
-		wheels.rlWheel = Wheel("RL", -1.1f, 5);
-		wheels.rrWheel = Wheel("RR", 1.1f, 5);
-		WheelCollider Of(string corner) { return Program.Find("WheelCollider" + corner).GetComponent<WheelCollider>(); }
-		wheels.flWheelCollider = Of("FL");
-		wheels.frWheelCollider = Of("FR");
-		wheels.rlWheelCollider = Of("RL");
-		wheels.rrWheelCollider = Of("RR");
+		(wheels.flWheel, wheels.flWheelCollider) = Wheel("FL", -1.1f, 7);
+		(wheels.frWheel, wheels.frWheelCollider) = Wheel("FR", 1.1f, 7);
+		(wheels.rlWheel, wheels.rlWheelCollider) = Wheel("RL", -1.1f, 5);
+		(wheels.rrWheel, wheels.rrWheelCollider) = Wheel("RR", 1.1f, 5);
 	}
 
 	static void BuildPlane() {

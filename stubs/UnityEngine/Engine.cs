@@ -40,10 +40,12 @@ namespace UnityEngine {
 				Call(b, "Start");
 			}
 			Physics.Step();
-			Behaviours().Where(b => b.started).ToList().ForEach(b => Call(b, "Update"));
+			foreach (MonoBehaviour b in Behaviours().Where(b => b.started))
+				Call(b, "Update");
 			foreach (Animator animator in objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Animator>()).ToList())
 				animator?.Step();
-			Behaviours().Where(b => b.started).ToList().ForEach(b => Call(b, "LateUpdate"));
+			foreach (MonoBehaviour b in Behaviours().Where(b => b.started))
+				Call(b, "LateUpdate");
 			EndFrame();
 		}
 
