@@ -51,7 +51,7 @@ public static class Level {
 		manager.LeftJoystick = Widget("LeftJoystickArea");
 		manager.RightJoystick = Widget("RightJoystick");
 		manager.TouchC = Widget("TouchC");
-		manager.RightLeft = Widget("RightLeft", manager.TouchC);
+		manager.RightLeft = Widget("RightLeft");
 		Widget("EnterButton").tag = "EnterButton";
 		Widget("LeftJoystick", dual, typeof(LeftJoystick)).tag = "LeftJoystick";
 	}

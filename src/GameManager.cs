@@ -73,7 +73,7 @@ public class GameManager : MonoBehaviour {
 		}
 
 		// Control 0 steers cars by tilt (see Car), so only the button that switches to touch is
-		// clickable. Control 1 steers by h, and RightLeft appears while driving.
+		// clickable. Control 1 steers by h, and RightLeft appears only while driving.
 		if(PlayerPrefs.GetInt("Control") == 0) {
 			TouchButton.interactable = true;
 			TiltBtn.interactable = false;
@@ -100,6 +100,7 @@ public class GameManager : MonoBehaviour {
 				TheJoystick.leftJoystickAlwaysVisible = true;
 				LeftJoystick.SetActive(true);
 				TouchC.SetActive(false);
+				RightLeft.SetActive(false);
 			}
 		}
 

@@ -30,6 +30,8 @@ public class Player : MonoBehaviour
     public GameObject Interect;
     public bool EnterPressed;
     float timestamp;
+    bool enterKey;
+    bool enterStep;
 
     // Use this for initialization
     void Start()
@@ -47,11 +49,21 @@ public class Player : MonoBehaviour
         // The GameManager is looked up by tag every frame. Its EnterPressed flag lets an on-screen
         // button act like the E key.
         EnterPressed = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>().EnterPressed;
+        // A key-down lasts one frame, so it is kept for the next physics step, where boarding is read.
+        if ((Input.GetKeyDown(KeyCode.E) || Input.GetKeyDown(KeyCode.Escape)) && TheVehicle == null)
+        {
+            enterKey = true;
+        }
         if (Input.GetKeyDown(KeyCode.V))
         {
             IsRagdolled = true;
         }
         EnterCar();
+    }
+    void FixedUpdate()
+    {
+        enterStep = enterKey;
+        enterKey = false;
     }
     void RagdollCheck()
     {
@@ -96,7 +108,7 @@ public class Player : MonoBehaviour
             {
                 // On Android, free-look is shown only while Fire1 is held in the top-right quarter
                 // of the screen. On 1920x1080 that means x > 960 and y > 540.
-                if ((Input.GetButton("Fire1") && (Input.mousePosition.x > Screen.width / 2 && Input.mousePosition.y > Screen.height / 2)) || (Input.GetButton("Fire1") && Input.GetTouch(0).position.x > Screen.width / 2 && Input.GetTouch(0).position.y > Screen.height / 2))
+                if ((Input.GetButton("Fire1") && (Input.mousePosition.x > Screen.width / 2 && Input.mousePosition.y > Screen.height / 2)) || (Input.GetButton("Fire1") && Input.touchCount > 0 && Input.GetTouch(0).position.x > Screen.width / 2 && Input.GetTouch(0).position.y > Screen.height / 2))
                 {
                     CarCamera.SetActive(false);
                     if (!TheCamera.activeSelf)
@@ -266,6 +278,7 @@ public class Player : MonoBehaviour
         TheVehicle.GetComponent<Car>().InCar = false;
         gameObject.layer = 0;
         IsDriving = false;
+        anim.applyRootMotion = true;
         rbdy.isKinematic = false;
         TheCol.enabled = true;
 
@@ -310,7 +323,7 @@ public class Player : MonoBehaviour
         {
             Interect.SetActive(true);
             Debug.Log(other.gameObject.transform.name);
-            if ((Input.GetKeyDown(KeyCode.E) && TheVehicle == null) || (Input.GetKeyDown(KeyCode.Escape) && TheVehicle == null) || (EnterPressed == true && TheVehicle == null))
+            if ((enterStep && TheVehicle == null) || (EnterPressed == true && TheVehicle == null))
             {
                 gameObject.layer = 1;
                 // These components are removed so they don't move the body while it is parented to

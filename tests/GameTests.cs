@@ -13,7 +13,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class GameTests {
-	const string Board = "place Player 0 1 4;key E;run 3";
+	const string Board = "place Player 0 1 4;key E;run 4";
 
 	static string Start(bool android = false) { return Capture(() => Program.Start(android)); }
 
@@ -111,7 +111,7 @@ public class GameTests {
 		Start();
 		Play(Board, "push Car 5.01 0 0", "key E", "run 1");
 		Assert.Equal(Program.Find("CarSeat").transform.position + new Vector3(-1, 0, 0), ThePlayer.transform.position);
-		Assert.True(ThePlayer.IsRagdolled && Of<BzRagdoll>("Player").Dive);
+		Assert.True(ThePlayer.IsRagdolled && Of<BzRagdoll>("Player").Dive && Of<Animator>("Player").applyRootMotion);
 		Assert.False(ThePlayer.IsDriving);
 		Assert.Equal(Program.Find("CarBombPoint").transform.position, Program.Find("Bomb(Clone)").transform.position);
 		Play("run 60");
@@ -178,6 +178,8 @@ public class GameTests {
 		Play("ui TiltControl", "run 1");
 		Assert.True(Of<Button>("TouchButton").interactable && !Of<Button>("TiltBtn").interactable);
 		Assert.True(Active("TouchC") && !Active("RightLeft"));
+		Play("ui TouchControl", "key E", "run 2");
+		Assert.False(Active("TouchC") || Active("RightLeft"));
 	}
 
 	[Theory]
@@ -185,20 +187,26 @@ public class GameTests {
 	[InlineData("7.01", true)]
 	public void ACarHittingTheBodyFasterThanSevenRagdollsIt(string speed, bool ragdolled) {
 		Start();
-		Play("run 1", "push Hips 0 0 1", "place Car 0 0.5 3", "push Car 0 0 -" + speed, "run 12");
+		Play("run 1", "place Car 0 0.5 3", "push Car 0 0 -" + speed, "run 12");
 		Assert.Equal(ragdolled, ThePlayer.IsRagdolled);
 		Assert.Equal(ragdolled, Of<RagdollHelper>("Player").ragdolled);
 		Assert.Equal(!ragdolled, Of<Animator>("Player").enabled);
-		Play("push Hips 0 0 0", "run 1");
-		Assert.False(Of<RagdollHelper>("Player").ragdolled);
+		Play("run 60");
+		Assert.False(ThePlayer.IsRagdolled || Of<RagdollHelper>("Player").ragdolled);
 	}
 
 	[Fact]
-	public void AClickRagdollsAndPushesSpaceEndsItAndVSetsIt() {
+	public void AClickRagdollsAndPushesForASecondAtRestSpaceEndsItAndVSetsIt() {
 		Start();
-		Play("run 1", "push Hips 0 0 1", "mouse 960 540", "click", "run 1");
+		Play("run 1", "mouse 960 540", "click", "run 1");
 		Assert.True(ThePlayer.IsRagdolled && Of<RagdollHelper>("Player").ragdolled);
 		Assert.Equal(new Vector3(0, 0, 2), Of<Rigidbody>("Player").velocity);
+		Play("run 30");
+		Assert.True(Of<RagdollHelper>("Player").ragdolled);
+		Play("run 30");
+		Assert.False(ThePlayer.IsRagdolled || Of<RagdollHelper>("Player").ragdolled);
+		Play("place Player 0 1 0", "push Player 0 0 0", "click", "run 30");
+		Assert.True(ThePlayer.IsRagdolled && Of<RagdollHelper>("Player").ragdolled);
 		Play("key Space", "run 1");
 		Assert.False(Of<RagdollHelper>("Player").ragdolled);
 		Start();

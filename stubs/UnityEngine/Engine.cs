@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's player loop (UnityEngine): the frame that Unity runs, with its
-// messages found by name, timed Destroys and scene loads. Plain: 60 frames a second, nothing renders.
+// messages found by name, timed Destroys and scene loads. Plain: 60 frames a second, one physics step
+// each, nothing renders.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,6 +40,8 @@ namespace UnityEngine {
 				b.started = true;
 				Call(b, "Start");
 			}
+			foreach (MonoBehaviour b in Behaviours().Where(b => b.started))
+				Call(b, "FixedUpdate");
 			Physics.Step();
 			foreach (MonoBehaviour b in Behaviours().Where(b => b.started))
 				Call(b, "Update");
@@ -119,7 +122,13 @@ namespace UnityEngine {
 		public static bool GetButtonDown(string name) { return down.Contains(name); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key.ToString()); }
 		public static bool GetMouseButtonDown(int button) { return down.Contains("Mouse" + button); }
-		public static Touch GetTouch(int index) { return new Touch { position = mousePosition }; }
+		public static int touchCount { get { return held.Contains("Mouse0") ? 1 : 0; } }
+
+		public static Touch GetTouch(int index) {
+			if (index >= touchCount)
+				throw new ArgumentException("Index out of bounds.");
+			return new Touch { position = mousePosition };
+		}
 
 		internal static void Press(string name, bool hold) {
 			next.Add(name);
