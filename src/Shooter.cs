@@ -15,7 +15,7 @@ public class Shooter : MonoBehaviour {
 		// Fires once every firerate seconds; each bullet is removed after 3 s.
 		if(timestamp <= Time.time)
 		{
-			Rigidbody clone = Instantiate(bullet, transform.position, transform.rotation) as Rigidbody;
+			Rigidbody clone = Instantiate(bullet, transform.position, transform.rotation);
 			// The force is scaled by the frame time. At 60 fps, 800 × 0.0167 gives about 13.3,
 			// applied once.
 			clone.AddForce(transform.forward * BulletForce * Time.deltaTime);
