@@ -43,7 +43,7 @@ public class GameManager : MonoBehaviour {
 	public GameObject RightLeft;
 
 	void Start() {
-		timestamp = Time.time + 120f;
+		timestamp = Time.time + AdtimeRate;
 		RequestFull();
 		Time.timeScale = 1f;
 		AudioListener.volume = 1;
