@@ -45,7 +45,7 @@ public class PhysicsCharacter : MonoBehaviour {
 
 		// Same start and end make the capsule a sphere of radius 0.45, centred 0.5 below the pivot
 		// and swept 0.1 down. Ground counts to about 1.05 below the pivot.
-		Vector3 pushDirection = this.transform.position + Vector3.down * 0.5f;
+		Vector3 sphereCenter = this.transform.position + Vector3.down * 0.5f;
 
 		// The radius of the sphere must be closely of equal size as the player or else issues
 		// may be encountered when attampting to recieve proper value representantions.
@@ -55,7 +55,7 @@ public class PhysicsCharacter : MonoBehaviour {
 		grounded = false;
 		RaycastHit hit;
 		// A normal dot up above 0.5 means a slope under 60 degrees.
-		if(Physics.CapsuleCast(pushDirection, pushDirection,
+		if(Physics.CapsuleCast(sphereCenter, sphereCenter,
 			SphereRadius, Vector3.down, out hit, 0.1f))
 			if(Vector3.Dot(hit.normal, Vector3.up) > 0.5f)
 				grounded = true;
