@@ -7,11 +7,11 @@ public class StairDismount : MonoBehaviour
     /// </summary>
     void Start()
     {
-        Rigidbody[] ragdolls = GetComponentsInChildren<Rigidbody>();
+        Rigidbody[] bodies = GetComponentsInChildren<Rigidbody>();
 
-        foreach (Rigidbody ragdoll in ragdolls)
+        foreach (Rigidbody body in bodies)
         {
-            RagdollPartScript ps = ragdoll.gameObject.AddComponent<RagdollPartScript>();
+            RagdollPartScript ps = body.gameObject.AddComponent<RagdollPartScript>();
             ps.mainScript = this;
         }
     }
